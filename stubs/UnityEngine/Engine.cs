@@ -11,7 +11,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public static class Engine {
-		public const float step = 0.02f;
+		const float step = 0.02f;   // one frame, in seconds
 		public static (string name, Action lay)[] scenes;   // the build's scene list, in order
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static Scene scene;
