@@ -169,7 +169,7 @@ public class GameTests {
 			player.velocity = new Vector3(0, 0, 0);
 			player.position = new Vector3(x, 5, z);
 			Engine.Run(0.02f);
-			Assert.Equal(2, player.position.y);
+			Assert.Equal((2f, Quaternion.identity), (player.position.y, player.transform.rotation));
 			return player.velocity;
 		}
 		Assert.True(Push(10, 0, vertical: 1).x > 0);
@@ -217,6 +217,7 @@ public class GameTests {
 		Engine.Run(1);
 		Assert.InRange(Where("Enemy").x, 9.9f, 10.1f);
 		Assert.Equal((2f, -5f), (Where("Enemy").y, Where("Enemy").z));
+		Assert.Equal(Quaternion.identity, GameObject.Find("Enemy").transform.rotation);
 	}
 
 	[Fact]

@@ -17,7 +17,9 @@ namespace UnityEngine {
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
-		// Turns v by the rotation (a zero rotation leaves it as it is).
+		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
+
+		// Turns v by the rotation.
 		public static Vector3 operator *(Quaternion q, Vector3 v) {
 			Vector3 u = new Vector3(q.x, q.y, q.z), t = Vector3.Cross(u, v) * 2;
 			return v + t * q.w + Vector3.Cross(u, t);

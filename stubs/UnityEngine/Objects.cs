@@ -40,7 +40,7 @@ namespace UnityEngine {
 
 	public class Transform : Component {
 		public Vector3 position;
-		public Quaternion rotation;
+		public Quaternion rotation = Quaternion.identity;
 
 		// Turns forward (0, 0, 1) towards the target.
 		public void LookAt(Transform target) {

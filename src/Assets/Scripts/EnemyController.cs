@@ -46,7 +46,7 @@ public class EnemyController : MonoBehaviour {
 			switch (behaviour) {
 				case Behaviour.Patrol:
 					updatePatrol();
-					rb.transform.rotation = new Quaternion(0,0,0,0);
+					rb.transform.rotation = Quaternion.identity;
 					break;
 				case Behaviour.Chase:
 					updateChase();

@@ -67,7 +67,7 @@ public class PlayerController : MonoBehaviour {
 			Vector3 move = new Vector3 (moveX, moveY, -moveZ);
             rb.AddForce(move * speed);
 			if (active) {
-				rb.transform.rotation = new Quaternion(0,0,0,0);
+				rb.transform.rotation = Quaternion.identity;
 				rb.MovePosition(new Vector3(rb.position.x,2,rb.position.z));
 			}
 
