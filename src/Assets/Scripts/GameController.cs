@@ -162,8 +162,7 @@ public class GameController : MonoBehaviour {
 
 	public void calculateScore () {
 		player = GameObject.FindGameObjectWithTag("Player");
-		int score = 0;
-		score = (int)(time * 100);
+		int score = (int)(time * 100);
 		score += 10 * player.GetComponent<PlayerController>().collectedCoins;
 		Debug.Log("Player scored " + score + " at world " + world + " level " + level);
 		if (score > 0 && getScore(world, level) < score) {
@@ -177,13 +176,11 @@ public class GameController : MonoBehaviour {
 	}
 
 	private int totalScore () {
-		int total = 0, score;
-		int[,] array=levelHighScore;
-		int maxRow = array.GetLength(0), maxColumn = array.GetLength(1);
+		int total = 0;
+		int maxRow = levelHighScore.GetLength(0), maxColumn = levelHighScore.GetLength(1);
 		for (var r=0; r<maxRow; r++) {
 			for (var c=0; c<maxColumn; c++) {
-				score = array[r,c];
-				total += score;
+				total += levelHighScore[r,c];
 			}
 		}
 		return total;
