@@ -34,7 +34,7 @@ public class LevelMenuUIController : MonoBehaviour {
 
 	Sprite getImage(int world, int level) {
 		string paddedLevel = level.ToString().PadLeft(2, '0');
-		Sprite sprite = Resources.Load<Sprite>("LevelImages/Level" + world + string.Empty + paddedLevel);
+		Sprite sprite = Resources.Load<Sprite>("LevelImages/Level" + world + paddedLevel);
 		if (sprite == null){
 			sprite = Resources.Load<Sprite>("LevelImages/LevelXY");
 		}
